@@ -5,8 +5,7 @@ namespace SMWS
     class General
     {
         /// <summary>
-        /// Returns the offset of the last match, or -1. Because the loop stops at file.Length minus
-        /// the pattern length, a match ending exactly at the end of the file is never found.
+        /// Returns the offset of the last match, or -1. A match may end on the last byte of the file.
         /// </summary>
         public static int StringSearch(string str, byte[] file)
         {
@@ -15,7 +14,7 @@ namespace SMWS
             strbytes = ascii.GetBytes(str);
             int match = -1;
 
-            for (int i = 0; i < file.Length - strbytes.Length; i++)
+            for (int i = 0; i <= file.Length - strbytes.Length; i++)
             {
                 for (int j = 0; j < strbytes.Length; j++)
                 {

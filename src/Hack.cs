@@ -112,8 +112,8 @@ namespace SMWS
         public void DeleteBank(int bank, ref byte[] filetemp)
         {
             Array.Clear(filetemp, bank * 0x8000, 0x8000);
-            // Only the first 64 table entries are checked.
-            for (int i = 0; i < 64; i++)
+            // Every level that used the deleted bank falls back to bank F.
+            for (int i = 0; i < levelbanks.Length; i++)
                 if (levelbanks[i] == bank)
                     levelbanks[i] = 0x0F;
         }
@@ -126,14 +126,14 @@ namespace SMWS
             // 0x22 is JSL; this calls into the hack at offset 570 and is followed by a NOP.
             file[0x2D8E6]=0x22;
             file[0x2D8E7]=(byte)((hijackptr+570)%0x100);
-            file[0x2D8E8]=(byte)((((hijackptr+570)+1)&0xFF00)/0x100);
-            file[0x2D8E9]=(byte)(((hijackptr+570)+2)/0x10000);
+            file[0x2D8E8]=(byte)(((hijackptr+570)&0xFF00)/0x100);
+            file[0x2D8E9]=(byte)((hijackptr+570)/0x10000);
             file[0x2D8EA]=0xEA;
 
             file[0x20B9]=0x22;
             file[0x20BA]=(byte)((hijackptr+718)%0x100);
-            file[0x20BB]=(byte)((((hijackptr+718)+1)&0xFF00)/0x100);
-            file[0x20BC]=(byte)(((hijackptr+718)+2)/0x10000);
+            file[0x20BB]=(byte)(((hijackptr+718)&0xFF00)/0x100);
+            file[0x20BC]=(byte)((hijackptr+718)/0x10000);
 
             file[0x2855F]=0x80;
 

@@ -1037,10 +1037,11 @@ namespace SMWS
 		private void SampleInsertLPButton_Click(object sender, System.EventArgs e)
 		{
 			string chosenFile = SampleIO.WAVIn();
-			byte[] crackedBRR = snesbrr.CreateBRR(chosenFile);
 
 			if(chosenFile != "")
 			{
+				byte[] crackedBRR = snesbrr.CreateBRR(chosenFile);
+
 				// Make sure BRR looped sample fits
 				if(crackedBRR.Length > spc.FreeSpace)
 				{

@@ -105,8 +105,8 @@ namespace SMWS
 
         public bool InsertSample(int sample, byte[] brrdata)
         {
-            // Uses a strict less-than, so a sample exactly as large as the free space is refused.
-            if (brrdata.Length < freespace)
+            // A sample exactly as large as the free space still fits.
+            if (brrdata.Length <= freespace)
             {
                 // New data is placed at the bottom of the free space, at sound address 0x10000 -
                 // freespace.

@@ -39,9 +39,8 @@ namespace SMWS
             snesbrr.Start();
             snesbrr.WaitForExit();
             WSounds Sound = new WSounds();
-            // The bare name resolves against the current directory, not the startup path, so the
-            // two must be the same folder. SND_ASYNC returns at once while the sound plays.
-            Sound.Play("temp.wav", SND_FILENAME | SND_ASYNC);
+            // Plays the file the converter wrote. SND_ASYNC returns at once while the sound plays.
+            Sound.Play(Application.StartupPath + @"\temp.wav", SND_FILENAME | SND_ASYNC);
         }
 
         public static byte[] CreateBRR(string wavpath)
