@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 
 namespace SnesBrr
 {
@@ -38,15 +39,17 @@ namespace SnesBrr
         /// </summary>
         static short[] ReadWav(string path)
         {
-            BinaryReader br = new BinaryReader(File.OpenRead(path));
-            using (br)
+            using (BinaryReader br = new BinaryReader(File.OpenRead(path)))
             {
-                if (new string(br.ReadChars(4)) != "RIFF" || br.ReadInt32() < 0 || new string(br.ReadChars(4)) != "WAVE")
+                string Id() => Encoding.ASCII.GetString(br.ReadBytes(4));
+                bool riff = Id() == "RIFF";
+                br.ReadInt32();
+                if (!riff || Id() != "WAVE")
                     throw new InvalidDataException(path + " is not a WAV file");
                 int channels = 0, bits = 0;
                 while (true)
                 {
-                    string id = new string(br.ReadChars(4));
+                    string id = Id();
                     int size = br.ReadInt32();
                     byte[] chunk = br.ReadBytes(size + (size & 1));
                     if (id == "fmt ")
