@@ -91,12 +91,14 @@ namespace SMWS
             if (fstream.Length != 0x8000)
             {
                 MessageBox.Show("Invalid size, banks are always 32kb / 8000h bytes in size", "Can't import", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                fstream.Close();
                 return null;
             }
 
             BinaryReader br = new BinaryReader(fstream);
 
             sbank = br.ReadBytes((int)fstream.Length);
+            fstream.Close();
 
             return sbank;
         }

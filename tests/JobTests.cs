@@ -180,6 +180,8 @@ namespace SMWS.Tests
                 Assert.Equal("Bank 12", Ui.Text(main, "BankEditCombo"));
                 Assert.Equal("0: Used", Ui.Text(main, "SampleCombo"));
                 Assert.Equal(Slice(Storage(main), 0x88000, 0x8000), Slice(Storage(main), 0x90000, 0x8000));
+                // The program no longer holds the bank file open.
+                new FileStream(bank, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
                 Assert.Empty(ui.Messages);
             });
         }

@@ -59,7 +59,9 @@ namespace SMWS.Tests
                     ui.Click(main, "NewBankButton");
                 }
                 Ui.Set(main, "NewBankText", "15");
-                ui.Click(main, "ImportBankButton", Ui.File(Ui.TempFile("short.bnk", new byte[0x100])));
+                string shortbank = Ui.TempFile("short.bnk", new byte[0x100]);
+                ui.Click(main, "ImportBankButton", Ui.File(shortbank));
+                new FileStream(shortbank, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
 
                 Assert.Equal(new[]
                 {
