@@ -633,6 +633,9 @@ namespace SMWS
 				FillBankCombo();
 				EnableControls(true);
 				UpdateSampleBankLoaded();
+				// Sets the sample buttons for the selected slot again, after both calls above
+				// enabled them all.
+				UpdateSampleCombo(0);
 				// The default preview pitch is 800h.
 				PlayPitchText.Text = "800";
 			}
@@ -751,8 +754,9 @@ namespace SMWS
 			AvailableBankCombo.SelectedIndex = Array.IndexOf( banklist , newbank );
 
 			// Setting this fires BankEditCombo_SelectedIndexChanged, which loads the bank's SPC
-			// data and refills the sample list.
-			BankEditCombo.SelectedIndex = Array.IndexOf( banklist , newbank );
+			// data and refills the sample list. A bank that is not in banklist falls back to
+			// bank F at entry 0.
+			BankEditCombo.SelectedIndex = Math.Max( Array.IndexOf( banklist , newbank ) , 0 );
 		}
 
 		private void Main_Load(object sender, System.EventArgs e)
@@ -981,8 +985,8 @@ namespace SMWS
 		private void AvailableBankCombo_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			// -1 means no level is selected, which can happen while the level list is being
-			// rebuilt.
-			if(LevelBankCombo.SelectedIndex != -1)
+			// rebuilt, or no bank, when the level's bank is not in banklist.
+			if(LevelBankCombo.SelectedIndex != -1 && AvailableBankCombo.SelectedIndex != -1)
 			{
 				// This writes the new bank into the level table, then rebuilds the level list.
 				// Rebuilding re-triggers LevelBankCombo_SelectedIndexChanged, which sets this

@@ -151,13 +151,25 @@ namespace SMWS.Tests
                 byte[] file = Ui.Read(rom);
                 Assert.Equal(0x20 * 0x8000 + 0x200, file.Length);
                 Assert.Equal(0x11, file[0x200 + 0x80008 + 50 + 0x106]);
+                // The ROM opened in between leaves a bank list without bank 11.
+                ui.Click(main, "FileOpen", Ui.File(NewRom()), Ui.Fill("InputOK", "InputAddrText=80000"));
                 ui.Click(main, "FileOpen", Ui.File(rom));
 
                 Assert.Equal("Level 105 Bank 11", Ui.Text(main, "LevelBankCombo"));
+                Assert.Equal("Bank 11", Ui.Text(main, "AvailableBankCombo"));
+                Assert.False(Ui.Get<Control>(main, "SampleInsertButton").Enabled);
+                Assert.True(Ui.Get<Control>(main, "SampleDeleteButton").Enabled);
                 Ui.Set(main, "LevelBankCombo", "262");
                 Assert.Equal("Level 106 Bank 11", Ui.Text(main, "LevelBankCombo"));
                 Assert.Equal("0: Used", Ui.Text(main, "SampleCombo"));
                 Assert.Equal("FC8h", Ui.Text(main, "FreeSpaceLabel"));
+
+                // A level table that names a bank the ROM no longer holds opens with bank F to edit.
+                byte[] untagged = Ui.Read(rom);
+                Array.Clear(untagged, 0x200 + 0x88000, 8);
+                ui.Click(main, "FileOpen", Ui.File(Ui.TempFile("untagged.smc", untagged)));
+                Assert.Equal("", Ui.Text(main, "AvailableBankCombo"));
+                Assert.Equal("Bank F (Default)", Ui.Text(main, "BankEditCombo"));
                 Assert.Empty(ui.Messages);
             });
         }
