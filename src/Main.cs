@@ -973,6 +973,8 @@ namespace SMWS
 			if(chosenFile != "")
 			{
 				byte[] crackedBRR = snesbrr.CreateBRR(chosenFile);
+				if(crackedBRR == null)
+					return;
 
 				spc.InsertSample(SampleCombo.SelectedIndex , crackedBRR );
 				
@@ -1045,6 +1047,8 @@ namespace SMWS
 			if(chosenFile != "")
 			{
 				byte[] crackedBRR = snesbrr.CreateBRR(chosenFile);
+				if(crackedBRR == null)
+					return;
 
 				// Make sure BRR looped sample fits
 				if(crackedBRR.Length > spc.FreeSpace)

@@ -38,6 +38,7 @@ namespace SMWS
             snesbrr.StartInfo.Arguments = "\"" + Application.StartupPath + @"\temp.brr"" -d -p " + Convert.ToString(pitch, 16) + " \"" + Application.StartupPath + @"\temp.wav""";
             snesbrr.Start();
             snesbrr.WaitForExit();
+            snesbrr.Dispose();
             WSounds Sound = new WSounds();
             // Plays the file the converter wrote. SND_ASYNC returns at once while the sound plays.
             Sound.Play(Application.StartupPath + @"\temp.wav", SND_FILENAME | SND_ASYNC);
@@ -47,9 +48,17 @@ namespace SMWS
         {
             Process snesbrr = CreateBaseProcess();
             // -e encodes the WAV into temp.brr, which is read back only after the converter exits.
+            // A failed conversion leaves temp.brr as it was, so null is returned instead.
             snesbrr.StartInfo.Arguments = "\"" + wavpath + "\" -e \"" + Application.StartupPath + @"\temp.brr""";
             snesbrr.Start();
             snesbrr.WaitForExit();
+            int exitcode = snesbrr.ExitCode;
+            snesbrr.Dispose();
+            if (exitcode != 0)
+            {
+                MessageBox.Show("snesbrr couldn't convert this file, is it a valid .wav?", "Can't convert sample", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return null;
+            }
             return SampleIO.InputSample();
         }
 
@@ -68,6 +77,7 @@ namespace SMWS
             snesbrr.StartInfo.Arguments = "\"" + wavpath + "\" -e -l " + lpstart.ToString() + " \"" + Application.StartupPath + @"\temp.brr""";
             snesbrr.Start();
             snesbrr.WaitForExit();
+            snesbrr.Dispose();
             return SampleIO.InputSample();
         }        
     }

@@ -262,6 +262,13 @@ namespace SMWS.Tests
                 Assert.Equal("237h", Ui.Text(main, "SampleSizeLabel"));
                 Assert.Equal("DA3h", Ui.Text(main, "FreeSpaceLabel"));
                 Assert.Empty(ui.Messages);
+
+                // A file the converter refuses inserts nothing, not the last sample it converted.
+                Ui.Set(main, "SampleCombo", "1");
+                ui.Click(main, "SampleInsertButton", Ui.File(Ui.TempFile("text.wav", Encoding.ASCII.GetBytes("not a sound"))));
+                Assert.Equal("1: Unused", Ui.Text(main, "SampleCombo"));
+                Assert.Equal("DA3h", Ui.Text(main, "FreeSpaceLabel"));
+                Assert.Equal(new[] { "Can't convert sample: snesbrr couldn't convert this file, is it a valid .wav?" }, ui.Messages);
             });
         }
 
