@@ -68,7 +68,7 @@ namespace SMWS
 			{
 				Convert.ToInt32(LoopText.Text);
 			}
-			catch (FormatException)
+			catch (SystemException)
 			{
 				MessageBox.Show("Invalid characters in input","Can't insert",MessageBoxButtons.OK,MessageBoxIcon.Hand);
 				return;
@@ -80,7 +80,7 @@ namespace SMWS
 				{
 					Convert.ToInt32(RangeText.Text);
 				}
-				catch (FormatException)
+				catch (SystemException)
 				{
 					MessageBox.Show("Invalid characters in range","Can't insert",MessageBoxButtons.OK,MessageBoxIcon.Hand);
 					return;

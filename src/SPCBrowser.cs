@@ -96,13 +96,13 @@ namespace SMWS
         private int GetSampleStart(int sample)
         {
             // Each directory entry is 4 bytes: a little-endian start address, then a little-endian
-            // loop address.
-            return spcmem[spcdirptr + sample * 4] | spcmem[spcdirptr + sample * 4 + 1] << 8;
+            // loop address. A directory near the top of memory wraps around to 0000h.
+            return spcmem[(spcdirptr + sample * 4) & 0xFFFF] | spcmem[(spcdirptr + sample * 4 + 1) & 0xFFFF] << 8;
         }
 
         private int GetSampleLoop(int sample)
         {
-            return spcmem[spcdirptr + sample * 4 + 2] | spcmem[spcdirptr + sample * 4 + 3] << 8;
+            return spcmem[(spcdirptr + sample * 4 + 2) & 0xFFFF] | spcmem[(spcdirptr + sample * 4 + 3) & 0xFFFF] << 8;
         }
 
         private int GetSampleSize(int sample)
@@ -135,6 +135,9 @@ namespace SMWS
                 }
             }
 
+            // The last block must end within memory too.
+            if (startptr + samplesize > 0x10000)
+                return -1;
             return samplesize;
         }
 
