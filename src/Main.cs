@@ -15,7 +15,7 @@ namespace SMWS
 		/// <summary>
 		/// Shown in the About box title.
 		/// </summary>
-		private const double smwsversion = (double) 0.52;
+		private const double smwsversion = 0.52;
 
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.MenuStrip menuStrip1;
