@@ -64,13 +64,13 @@ namespace SMWS
             }
 
             Array.Clear(banktemp, 0, banktemp.Length);
-            // The bank is laid out as an 8-byte tag, sample data at 8h-7FF9h, zeros, then 0FDAh
-            // little-endian in the last two bytes, the same value as origfreespace.
+            // The bank is laid out as an 8-byte tag, sample data at 8h-7FF9h, zeros, then
+            // origfreespace (0FDAh) little-endian in the last two bytes.
             // CheckBankExistance looks for this exact tag.
             CreateRATS(0, 0x7FF4, ref banktemp);
             Array.Copy(Properties.Resources.smwsampleoriginal, 0, banktemp, 0x8, 0x7FF2);
-            banktemp[0x7FFE] = 0xDA;
-            banktemp[0x7FFF] = 0x0F;
+            banktemp[0x7FFE] = (byte)(origfreespace & 0xFF);
+            banktemp[0x7FFF] = (byte)(origfreespace >> 8);
             Array.Copy(banktemp, 0, file, bank * 0x8000, 0x8000);
             return true;
         }

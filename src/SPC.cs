@@ -133,7 +133,7 @@ namespace SMWS
         {
             Array.Copy(spcmem, 0, file, bank * 0x8000 + RATSsize + headersize, datasize);
             // Only the low 2 bytes of the free-space count are written.
-            Array.Copy(BitConverter.GetBytes(freespace), 0, file, bank * 0x8000 + RATSsize + headersize + datasize + headertermsize, 2);
+            Array.Copy(BitConverter.GetBytes(freespace), 0, file, bank * 0x8000 + RATSsize + headersize + datasize + headertermsize, freesizesize);
 
             // The 4 terminator bytes between the data and the free-space count are cleared to
             // zero.
