@@ -85,7 +85,6 @@ namespace SMWS
 					MessageBox.Show("Invalid characters in range","Can't insert",MessageBoxButtons.OK,MessageBoxIcon.Hand);
 					return;
 				}
-				int loopval2 = Convert.ToInt32(LoopText.Text);
 				int range = Convert.ToInt32(RangeText.Text);
 
 				int lowest_offset = 0;
@@ -93,11 +92,11 @@ namespace SMWS
 				int currsize;
 				int currblock;
 
-				// Tries the 2*range start points from loopval2-range to loopval2+range-1. The
+				// Tries the 2*range start points from loopval-range to loopval+range-1. The
 				// strict test keeps the earliest start point on a tie.
 				for (int i = 0; i < (range*2); i++)
 				{
-					currblock = loopval2-range+i;
+					currblock = loopval-range+i;
 					currsize = snesbrr.CreateLPBRR(wavpath,currblock).Length;
 					if (Math.Min(currsize,lowest_size) != lowest_size)
 					{//new lower offset
