@@ -811,20 +811,20 @@ namespace SMWS
 				SampleCombo.Items.Clear();
 
 				// Each bank has 64 sample slots. A start of 0 marks a slot as empty.
-				string[] trueFalse = new string[64];
+				string[] stringSamples = new string[64];
 
 				for(int i = 0 ; i < 64 ; i++)
 				{
 					if(spc.GetSampleStart(i) > 0)
 					{
-						trueFalse[i] = Convert.ToString( i , 16 ).ToUpper() + ": Used";
+						stringSamples[i] = Convert.ToString( i , 16 ).ToUpper() + ": Used";
 					}
 					else
 					{
-						trueFalse[i] = Convert.ToString( i , 16 ).ToUpper() + ": Unused";
+						stringSamples[i] = Convert.ToString( i , 16 ).ToUpper() + ": Unused";
 					}
 				}
-				SampleCombo.Items.AddRange(trueFalse);
+				SampleCombo.Items.AddRange(stringSamples);
 				SampleCombo.SelectedIndex = newindex;
 			}
 		}
@@ -972,11 +972,11 @@ namespace SMWS
 			string chosenFile = SampleIO.WAVIn();
 			if(chosenFile != "")
 			{
-				byte[] crackedBRR = snesbrr.CreateBRR(chosenFile);
-				if(crackedBRR == null)
+				byte[] brrData = snesbrr.CreateBRR(chosenFile);
+				if(brrData == null)
 					return;
 
-				spc.InsertSample(SampleCombo.SelectedIndex , crackedBRR );
+				spc.InsertSample(SampleCombo.SelectedIndex , brrData );
 				
 				UpdateSampleCombo(SampleCombo.SelectedIndex);
 				UpdateSampleControls();
@@ -1046,14 +1046,14 @@ namespace SMWS
 
 			if(chosenFile != "")
 			{
-				byte[] crackedBRR = snesbrr.CreateBRR(chosenFile);
-				if(crackedBRR == null)
+				byte[] brrData = snesbrr.CreateBRR(chosenFile);
+				if(brrData == null)
 					return;
 
 				// Make sure BRR looped sample fits
-				if(crackedBRR.Length > spc.FreeSpace)
+				if(brrData.Length > spc.FreeSpace)
 				{
-					MessageBox.Show("Unlooped size does not fit into current freespace, looping can only increase input size\nSample size: " + Convert.ToString(crackedBRR.Length,16).ToUpper() + "h\nFree space: " + Convert.ToString(spc.FreeSpace,16).ToUpper() + "h" , "Can't insert looped sample" , MessageBoxButtons.OK , MessageBoxIcon.Hand);
+					MessageBox.Show("Unlooped size does not fit into current freespace, looping can only increase input size\nSample size: " + Convert.ToString(brrData.Length,16).ToUpper() + "h\nFree space: " + Convert.ToString(spc.FreeSpace,16).ToUpper() + "h" , "Can't insert looped sample" , MessageBoxButtons.OK , MessageBoxIcon.Hand);
 					return;
 				}
 

@@ -196,10 +196,10 @@ namespace SMWS
                 return;
             }
 
-            int perc = SampleCombo.SelectedIndex;
-            byte[] brrdata = new byte[GetSampleSize(perc)];
-            Array.Copy(spcmem, GetSampleStart(perc), brrdata, 0, GetSampleSize(perc));
-            snesbrr.PlaySample(perc, inputpitch, brrdata);
+            int sample = SampleCombo.SelectedIndex;
+            byte[] brrdata = new byte[GetSampleSize(sample)];
+            Array.Copy(spcmem, GetSampleStart(sample), brrdata, 0, GetSampleSize(sample));
+            snesbrr.PlaySample(sample, inputpitch, brrdata);
         }
     }
 }
